@@ -1,0 +1,19 @@
+using EntityStates;
+using UnityEngine;
+using RoR2;
+using UnityEngine.Networking;
+using UnityEngine.AddressableAssets;
+using BelnoTra;
+namespace BelnoTra.SkillStates
+{
+    internal class JallatixHurtAOECharge : JallatixAOECharge
+    {
+        /// <summary>
+        /// This override supplies hurtAOE as the state used by the base charge logic.
+        /// </summary>
+        protected override EntityState getes()
+        {
+            return new hurtAOE();
+        }
+    }
+ }
