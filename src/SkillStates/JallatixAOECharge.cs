@@ -63,6 +63,7 @@ namespace BelnoTra.SkillStates
 
             es = getes();
             enterSoundID = Util.PlayAttackSpeedSound(EntityStates.TitanMonster.ChargeMegaLaser.chargeAttackSoundString, this.gameObject, attackSpeedStat);
+            modelTransform.GetComponent<Modules.ChargeSoundManager>().ChargeSound = enterSoundID;
             Creator = new IndicatorHolder();
             ReadyRight = Creator.CreateReadyRight(component);
             ReadyLeft = Creator.CreateReadyLeft(component);

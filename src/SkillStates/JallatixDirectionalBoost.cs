@@ -2,7 +2,6 @@ using EntityStates;
 using UnityEngine;
 using RoR2;
 using UnityEngine.Networking;
-using UnityEngine.AddressableAssets;
 using BelnoTra;
 namespace BelnoTra.SkillStates
 {

@@ -1,5 +1,4 @@
 using EntityStates;
-using EntityStates.Gunner;
 using BelnoTra.Modules;
 using RoR2;
 using RoR2.Projectile;
@@ -92,6 +91,7 @@ namespace BelnoTra.SkillStates
                     origin = modelTransform1.position,
                     damage = DamageCoef * damageStat,
                     damageColorIndex = DamageColorIndex.Default,
+                    damageType = DamageType.Generic,
                     falloffModel = BulletAttack.FalloffModel.DefaultBullet,
                     maxDistance = range,
                     force = Shoot.force,
@@ -120,6 +120,7 @@ namespace BelnoTra.SkillStates
 
         public void AddBuff(int bulletCount)
         {
+            Log.Debug("In Add Buffs");
             if (base.isAuthority)
             {
                 // The stack count is passed in the damage argument, clamped to 1..10. The
@@ -137,6 +138,7 @@ namespace BelnoTra.SkillStates
                     -1f,
                     null);
             }
+            Log.Debug("Out of Add Buffs");
         }
 
         /// <summary>
@@ -219,6 +221,10 @@ namespace BelnoTra.SkillStates
 
         public override void OnExit()
         {
+            if (!Finished || hasDashed)
+            {
+                Log.Debug("Has dashed");
+            }
             if (muzzleVfxTransform)
             {
                 Destroy(muzzleVfxTransform.gameObject);

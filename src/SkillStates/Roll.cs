@@ -5,7 +5,6 @@ using RoR2;
 using RoR2.Projectile;
 using RoR2.Skills;
 using BelnoTra;
-using UnityEngine.Events;
 
 namespace BelnoTra.SkillStates
 {

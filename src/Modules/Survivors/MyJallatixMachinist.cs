@@ -11,7 +11,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using EntityStates;
 using UnityObject = UnityEngine.Object;
-using RoR2.UI;
 
 namespace BelnoTra.Modules.Survivors
 {
