@@ -68,16 +68,14 @@ namespace BepInEx.Configuration {
 		private readonly ConfigFile file;
 		private T value;
 
-		internal ConfigEntry(ConfigFile file, string section, string key, T value, string description) {
+		internal ConfigEntry(ConfigFile file, string key, T value, string description) {
 			this.file = file;
-			Section = section;
 			Key = key;
 			DefaultValue = value;
 			this.value = value;
 			Description = description;
 		}
 
-		public string Section { get; }
 		public string Key { get; }
 		public string Description { get; }
 		public T DefaultValue { get; }
@@ -119,7 +117,7 @@ namespace BepInEx.Configuration {
 		public string ConfigFilePath { get; }
 
 		public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, string description) {
-			var entry = new ConfigEntry<T>(this, section, key, defaultValue, description);
+			var entry = new ConfigEntry<T>(this, key, defaultValue, description);
 			if (read.TryGetValue(section + "." + key, out string text)) {
 				entry.Read(text);
 			}

@@ -84,7 +84,7 @@ namespace RoR2 {
 
 		public static uint PlayAttackSpeedSound(string soundString, GameObject gameObject, float attackSpeedStat) => PlaySound(soundString, gameObject);
 
-		public static bool CheckRoll(float percentChance, CharacterMaster effectOriginMaster) => percentChance > 0f && Random.Range(0f, 100f) < percentChance;
+		public static bool CheckRoll(float percentChance, CharacterMaster effectOriginMaster) => Random.Range(0f, 100f) < percentChance;
 
 		public static Quaternion QuaternionSafeLookRotation(Vector3 forward) => Quaternion.LookRotation(forward);
 	}

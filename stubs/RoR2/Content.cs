@@ -96,14 +96,13 @@ namespace RoR2 {
 
 	public class DifficultyDef {
 		public float scalingValue;
-		public string nameToken;
 	}
 
 	public static class DifficultyCatalog {
 		private static readonly DifficultyDef[] difficultyDefs = {
-			new DifficultyDef { scalingValue = 1f, nameToken = "Drizzle" },
-			new DifficultyDef { scalingValue = 2f, nameToken = "Rainstorm" },
-			new DifficultyDef { scalingValue = 3f, nameToken = "Monsoon" }
+			new DifficultyDef { scalingValue = 1f },
+			new DifficultyDef { scalingValue = 2f },
+			new DifficultyDef { scalingValue = 3f }
 		};
 
 		public static DifficultyDef GetDifficultyDef(DifficultyIndex difficultyIndex) => difficultyDefs[(int)difficultyIndex];

@@ -243,8 +243,6 @@ namespace UnityEngine {
 		private Transform parentTransform;
 
 		public Transform parent { get => parentTransform; set => SetParent(value); }
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true) {
 			Vector3 worldPosition = position;
@@ -275,7 +273,7 @@ namespace UnityEngine {
 		public Vector3 InverseTransformPoint(Vector3 point) {
 			Vector3 scale = lossyScale;
 			Vector3 local = Quaternion.Inverse(rotation) * (point - position);
-			return new Vector3(scale.x == 0 ? 0 : local.x / scale.x, scale.y == 0 ? 0 : local.y / scale.y, scale.z == 0 ? 0 : local.z / scale.z);
+			return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
 		}
 
 		public Vector3 lossyScale => parent ? Vector3.Scale(parent.lossyScale, localScale) : localScale;
