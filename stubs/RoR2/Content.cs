@@ -57,23 +57,22 @@ namespace RoR2.ContentManagement {
 		public static BuffDef[] buffDefs;
 		public static UnlockableDef[] unlockableDefs;
 
-		// The game's part at start-up: collects the providers, has each build its pack, then joins them.
+		// The game's part at start-up: collects the providers and has each build its pack into one.
 		public static void LoadContent() {
-			var packs = new List<ContentPack>();
+			var args = new GetContentPackAsyncArgs();
 			collectContentPackProviders?.Invoke(provider => {
-				var args = new GetContentPackAsyncArgs();
 				for (IEnumerator e = provider.LoadStaticContentAsync(new LoadStaticContentAsyncArgs()); e.MoveNext();) { }
 				for (IEnumerator e = provider.GenerateContentPackAsync(args); e.MoveNext();) { }
-				packs.Add(args.output);
 			});
-			bodyPrefabs = packs.SelectMany(p => p.bodyPrefabs).ToArray();
-			projectilePrefabs = packs.SelectMany(p => p.projectilePrefabs).ToArray();
-			survivorDefs = packs.SelectMany(p => p.survivorDefs).ToArray();
-			skillDefs = packs.SelectMany(p => p.skillDefs).ToArray();
-			skillFamilies = packs.SelectMany(p => p.skillFamilies).ToArray();
-			entityStateTypes = packs.SelectMany(p => p.entityStateTypes).ToArray();
-			buffDefs = packs.SelectMany(p => p.buffDefs).ToArray();
-			unlockableDefs = packs.SelectMany(p => p.unlockableDefs).ToArray();
+			ContentPack all = args.output;
+			bodyPrefabs = all.bodyPrefabs.ToArray();
+			projectilePrefabs = all.projectilePrefabs.ToArray();
+			survivorDefs = all.survivorDefs.ToArray();
+			skillDefs = all.skillDefs.ToArray();
+			skillFamilies = all.skillFamilies.ToArray();
+			entityStateTypes = all.entityStateTypes.ToArray();
+			buffDefs = all.buffDefs.ToArray();
+			unlockableDefs = all.unlockableDefs.ToArray();
 			for (int i = 0; i < bodyPrefabs.Length; i++) {
 				bodyPrefabs[i].GetComponent<CharacterBody>().bodyIndex = (BodyIndex)i;
 			}

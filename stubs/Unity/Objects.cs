@@ -266,8 +266,6 @@ namespace UnityEngine {
 			set => localRotation = parent ? Quaternion.Inverse(parent.rotation) * value : value;
 		}
 
-		public Vector3 forward => rotation * Vector3.forward;
-
 		public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
 		public Vector3 InverseTransformPoint(Vector3 point) {
