@@ -36,6 +36,9 @@ namespace BelnoTra.Tests {
 		// The number after a word of a trace line, or its time for "[".
 		internal static float Number(string line, string name) => float.Parse(Regex.Match(line, Regex.Escape(name) + @" ?(-?[0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
 
+		// The time between each trace line and the next, to the hundredth of a second.
+		internal static float[] Gaps(string[] lines) => lines.Zip(lines.Skip(1), (a, b) => (float)Math.Round(Number(b, "[") - Number(a, "["), 2)).ToArray();
+
 		internal static Transform Child(CharacterBody body, string name) => body.GetComponent<ModelLocator>().modelTransform.GetComponent<ChildLocator>().FindChild(name);
 
 		internal static Transform Model(CharacterBody body) => body.GetComponent<ModelLocator>().modelTransform;

@@ -18,7 +18,7 @@ namespace BelnoTra.Tests {
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name == "ChargeReady(Clone)"));
 
 			string[] shots = Game.Lines("projectile");
-			Assert.Equal(new[] { 0.02f, 0.02f, 0.02f }, shots.Zip(shots.Skip(1), (a, b) => (float)Math.Round(Game.Number(b, "[") - Game.Number(a, "["), 2)));
+			Assert.Equal(new[] { 0.02f, 0.02f, 0.02f }, Game.Gaps(shots));
 			Assert.All(shots, s => Assert.Equal(40.8f, Game.Number(s, "damage")));
 			Assert.Equal(new[] { "FirePoint2", "FirePoint1", "FirePoint4", "FirePoint3" }.Select(p => Game.Child(body, p).position), Bolts().Select(b => b.transform.position));
 			Assert.All(Bolts(), b => Assert.Equal(Vector3.forward, b.transform.rotation * Vector3.forward));
@@ -33,7 +33,7 @@ namespace BelnoTra.Tests {
 			Assert.InRange(spread, 0.95f, 1f);
 
 			string[] shots = Game.Lines("projectile");
-			Assert.Equal(new[] { 0.08f, 0.08f, 0.08f }, shots.Zip(shots.Skip(1), (a, b) => (float)Math.Round(Game.Number(b, "[") - Game.Number(a, "["), 2)));
+			Assert.Equal(new[] { 0.08f, 0.08f, 0.08f }, Game.Gaps(shots));
 			// The aim (0, 0, 1) plus (±a, ±a, ±a), a = spread / 15, before it is normalised.
 			float a = spread / 15f;
 			foreach (ProjectileDamage bolt in Bolts()) {
