@@ -65,11 +65,12 @@ namespace BelnoTra.Tests {
 		}
 
 		[Fact]
-		public void DirectionalBoostWithoutMoveInputWhileStandingDoesNotMove() {
+		public void DirectionalBoostWithoutMoveInputWhileStandingDashesAlongTheFacing() {
 			CharacterBody body = Game.Spawn(2, 1);
 			body.GetComponent<InputBankTest>().moveVector = Vector3.zero;
-			Assert.All(Boost(body), v => Assert.Equal(Vector3.zero, v));
-			Assert.Equal(Vector3.zero, body.transform.position);
+			body.GetComponent<CharacterDirection>().forward = Vector3.right;
+			Assert.All(Boost(body), v => Assert.Equal(Vector3.right, v.normalized));
+			Assert.True(body.transform.position.x > 5f);
 		}
 	}
 }

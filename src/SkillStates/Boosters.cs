@@ -291,12 +291,11 @@ namespace BelnoTra.SkillStates
         }
 
         /// <summary>
-        /// This falls back to the current velocity. If that is zero or purely vertical, the
-        /// flattened direction is zero and the dash does not move horizontally.
+        /// This falls back to the dash's current direction, so the heading taken on entry holds.
         /// </summary>
         protected Vector3 GetDirection2()
         {
-            return ((inputBank.moveVector == Vector3.zero) ? characterMotor.velocity : inputBank.moveVector).normalized;
+            return ((inputBank.moveVector == Vector3.zero) ? direction : inputBank.moveVector).normalized;
         }
 
         public override void OnEnter()

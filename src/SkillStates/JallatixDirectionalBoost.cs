@@ -30,9 +30,9 @@ namespace BelnoTra.SkillStates
         }
         protected Vector3 GetDirection2()
         {
-            // Re-read every tick. With no input it follows the current velocity, so a dash keeps
-            // its heading after input is released.
-            return ((base.inputBank.moveVector == Vector3.zero) ? base.characterMotor.velocity : base.inputBank.moveVector).normalized;
+            // Re-read every tick. With no input it keeps the dash's current direction, so a dash
+            // keeps its heading after input is released.
+            return ((base.inputBank.moveVector == Vector3.zero) ? direction : base.inputBank.moveVector).normalized;
         }
         private int layerIndex;
         public override void OnEnter()
