@@ -45,6 +45,23 @@ namespace BelnoTra.Tests {
 			Assert.All(blasts, b => Assert.Equal(270f * 0.5f * 0.02f, Game.Number(b, "damage"), 3));
 		}
 
+		// At attack speed 1.5 the full charge is 3: a late press fires with 3 and no x5, a sweet
+		// spot press with 4.5, brought back to 3 after its one x5.
+		[Fact]
+		public void AtHigherAttackSpeedOnlyTheSweetSpotPressGivesTheFiveTimesBlast() {
+			CharacterBody body = Game.Spawn(3, 0);
+			body.baseAttackSpeed = 1.5f;
+			Host.Press(body, 3, 0.1f, 2.6f, 0.1f);
+			Assert.All(Game.Lines("blast"), b => Assert.Equal(16.2f, Game.Number(b, "damage"), 3));
+
+			body = Game.Spawn(3, 0);
+			body.baseAttackSpeed = 1.5f;
+			Host.Press(body, 3, 0.1f, 2.0f, 0.1f);
+			string[] blasts = Game.Lines("blast");
+			Assert.Equal(81f, Game.Number(blasts[0], "damage"), 3);
+			Assert.All(blasts.Skip(1), b => Assert.Equal(16.2f, Game.Number(b, "damage"), 3));
+		}
+
 		[Fact]
 		public void WithoutASecondPressTheChargeNeverFires() {
 			CharacterBody body = Game.Spawn(3, 0);

@@ -595,12 +595,12 @@ namespace BelnoTra.SkillStates
             component.FindChild("OverChargeParticle4").gameObject.transform.localScale = Vector3.zero;
             timeAtStart = Time.timeSinceLevelLoad;
 
-            // Any charge of 3 or more counts here, and a full charge reaches 3 without the timed
-            // press once attack speed is 1.5 or more. Damage then uses 2.
-            if (Camo.y >= 3)
+            // Only a charge above the full one (2 x attack speed) counts here. Damage then uses the
+            // full charge.
+            if (Camo.y > 2 * attackSpeedStat)
             {
                 SweetSpot = true;
-                Camo.y = 2;
+                Camo.y /= 1.5f;
             }
         }
 

@@ -119,8 +119,8 @@ namespace BelnoTra.SkillStates
             if (secondpress && fixedAge >= duration)
             {
                 // A second press within 0.5 s of reaching full charge raises the multiplier to 1.5
-                // times, for example 2 becomes 3. JallatixScattercannon treats 3 or more as the
-                // sweet spot.
+                // times, for example 2 becomes 3. JallatixScattercannon treats more than the full
+                // charge as the sweet spot.
                 if ((fixedAge - storedAge) < .5f && charge >= 1f)
                     Camo.y = progress * 1.5f;
 

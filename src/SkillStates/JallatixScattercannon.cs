@@ -60,14 +60,15 @@ namespace BelnoTra.SkillStates
             component.FindChild("OverchargeParticle3").gameObject.transform.localScale = new Vector3(0, 0, 0);
             component.FindChild("OverChargeParticle4").gameObject.transform.localScale = new Vector3(0, 0, 0);
             timeAtStart = Time.timeSinceLevelLoad;
-            // A sweet-spot shot is flagged here and its multiplier is brought back to 2, so the
-            // extra damage comes only from the one-time x5.
-            if (Camo.y >= 3f)
+            // A sweet-spot shot carries more than the full charge (2 x attack speed). It is flagged
+            // here and its multiplier is brought back to the full charge, so the extra damage
+            // comes only from the one-time x5.
+            if (Camo.y > 2f * attackSpeedStat)
             {
                 SweetSpot = true;
                 // This sets only the local copy. fireTime has already been computed from the
                 // raised value.
-                Camo.y = 2f;
+                Camo.y /= 1.5f;
             }
         }
         public override void OnExit()
