@@ -84,6 +84,8 @@ namespace BelnoTra.Tests {
 			Assert.All(bullets, b => Assert.Equal(18f, Game.Number(b, "damage")));
 			Assert.Equal(3, body.GetComponent<JallatixDataScript>().BulletCount);
 			Assert.Equal(3, body.GetBuffCount(Buffs.ScatterGunBuff));
+			// The muzzle flash prefab is shared with the game, so it is shrunk once, not on every shot.
+			Assert.Equal(Vector3.one * 0.05f, EntityStates.Commando.CommandoWeapon.FireShrapnel.effectPrefab.transform.localScale);
 		}
 
 		[Fact]

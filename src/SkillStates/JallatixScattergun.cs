@@ -184,7 +184,12 @@ namespace BelnoTra.SkillStates
             if (EntityStates.Commando.CommandoWeapon.FireShrapnel.effectPrefab != null)
             {
                 muzzleFlash = EntityStates.Commando.CommandoWeapon.FireShrapnel.effectPrefab;
-                muzzleFlash.transform.localScale *= 0.05f;
+                // The prefab is shared, so it is shrunk once per process, under Shoot's flag.
+                if (!Shoot.muzzleFlashScaled)
+                {
+                    muzzleFlash.transform.localScale *= 0.05f;
+                    Shoot.muzzleFlashScaled = true;
+                }
             }
             if (EntityStates.Commando.CommandoWeapon.FireBarrage.hitEffectPrefab != null)
             {

@@ -27,7 +27,7 @@ namespace BelnoTra.SkillStates
         /// </summary>
         public static GameObject tracerEffectPrefab = LegacyResourcesAPI.Load<GameObject>("Prefabs/Effects/Tracers/TracerGoldGat");
 
-        private static bool muzzleFlashScaled;
+        internal static bool muzzleFlashScaled;
 
         private float duration;
         private float fireTime;
