@@ -22,7 +22,7 @@ namespace BelnoTra.Modules {
 			// The stock is kept within 0..maxStock before the ratio is taken.
 			int maxStock = this.util.maxStock;
 			int new_stock = Mathf.Clamp(this.util.stock, 0, maxStock);
-			float ratio = new_stock / maxStock;
+			float ratio = (float)new_stock / maxStock;
 			CharacterBody body = base.GetComponent<CharacterBody>();
 			if (body.isPlayerControlled && body.hasAuthority) {
 

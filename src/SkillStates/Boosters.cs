@@ -136,6 +136,7 @@ namespace BelnoTra.SkillStates
             if (base.cameraTargetParams) base.cameraTargetParams.fovOverride = -1f;
             base.characterMotor.disableAirControlUntilCollision = false;
             base.characterBody.bodyFlags &= ~CharacterBody.BodyFlags.IgnoreFallDamage;
+            Destroy(refTransform);
             base.OnExit();
         }
 

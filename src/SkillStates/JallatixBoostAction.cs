@@ -106,8 +106,9 @@ namespace BelnoTra.SkillStates
             base.characterBody.bodyFlags &= ~CharacterBody.BodyFlags.IgnoreFallDamage;
             // CAMORef's rotation and local position are reset because JallatixOvercharge and
             // JallatixScattercannon read the same child, but only through its localScale.
-            CAMORef.transform.rotation = new Quaternion(0f,0f,0f,0f);
+            CAMORef.transform.rotation = Quaternion.identity;
             CAMORef.transform.localPosition = Vector3.zero;
+            Destroy(refTransform);
             base.OnExit();
         }
         public override InterruptPriority GetMinimumInterruptPriority()

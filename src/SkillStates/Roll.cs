@@ -119,9 +119,10 @@ namespace BelnoTra.SkillStates
             CAMORef.localScale = Camo;
             base.characterMotor.disableAirControlUntilCollision = false;
             base.characterBody.bodyFlags &= ~CharacterBody.BodyFlags.SprintAnyDirection;
-            CAMORef.transform.rotation = new Quaternion(0, 0, 0, 0);
+            CAMORef.transform.rotation = Quaternion.identity;
             CAMORef.transform.localPosition = Vector3.zero;
             base.characterBody.bodyFlags &= ~CharacterBody.BodyFlags.SprintAnyDirection;
+            Destroy(refTransform);
             base.OnExit();
         }
 
