@@ -41,7 +41,7 @@ namespace BelnoTra
 
                 foreach (GameObject current in goArray2)
                 {
-                    if ((current.gameObject).name == "mdlJallatixMachinist")
+                    if (current.name == "mdlJallatixMachinist")
                     {
                         bool aim = true;
                         AimAnimator.enabled = false;

@@ -81,7 +81,7 @@ namespace BelnoTra.SkillStates
             // CAMORef is pinned to the entry position each tick, so its frame does not drift as
             // the body moves.
             CAMORef.transform.position = previousPosition;
-            if ((bool)base.characterMotor && (bool)base.characterDirection)
+            if (base.characterMotor && base.characterDirection)
             {
                 base.characterDirection.forward = getMovementVector();
                 // At pre = 1 the speed is 2500 * 2 * fixedDeltaTime times the curve vector's
@@ -98,7 +98,7 @@ namespace BelnoTra.SkillStates
         }
         public override void OnExit()
         {
-            if ((bool)base.cameraTargetParams)
+            if (base.cameraTargetParams)
             {
                 base.cameraTargetParams.fovOverride = -1f;
             }

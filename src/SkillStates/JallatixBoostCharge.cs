@@ -73,7 +73,7 @@ namespace BelnoTra.SkillStates
         }
         public override void OnExit()
         {
-            if ((bool)base.cameraTargetParams)
+            if (base.cameraTargetParams)
             {
                 base.cameraTargetParams.fovOverride = -1f;
             }

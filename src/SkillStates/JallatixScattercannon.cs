@@ -117,7 +117,7 @@ namespace BelnoTra.SkillStates
                 modifier = 1;
                 Vector3 point = modelTransform.position + ray.direction * range;
                 ray.origin = modelTransform.position;
-                if (Physics.Raycast(ray, out RaycastHit raycastHit, range, (int)LayerIndex.world.mask | (int)LayerIndex.defaultLayer.mask | (int)LayerIndex.entityPrecise.mask))
+                if (Physics.Raycast(ray, out RaycastHit raycastHit, range, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
                 {
                     point = raycastHit.point;
                 }
@@ -147,9 +147,9 @@ namespace BelnoTra.SkillStates
                     damageType = DamageType.Generic
                 }.Fire();
                     
-                if ((bool)this.modelTransform)
+                if (this.modelTransform)
                 {
-                    if ((bool)component)
+                    if (component)
                     {
                         EffectData effectData = new EffectData
                         {

@@ -175,7 +175,7 @@ namespace BelnoTra.SkillStates
             base.characterBody.SetSpreadBloom(chargePercent, true);
             // Release happens when the button is let go, when there is no inputBank, or when the
             // charge time runs out, and it stays latched once set.
-            if(!released && !((bool)(UnityEngine.Object)this.inputBank && this.inputBank.skill1.down) || fixedAge >= duration)
+            if(!released && !(this.inputBank && this.inputBank.skill1.down) || fixedAge >= duration)
             {
                 released = true;
             }
