@@ -37,13 +37,10 @@ namespace BelnoTra
                 Animator.SetFloat("aimPitchCycle", 0.5f);
                 // Searches every GameObject in the scene, once. AimAnimator must already be
                 // assigned before a matching object is found.
-                GameObject[] goArray2 = GameObject.FindObjectsOfType<GameObject>();
-
-                foreach (GameObject current in goArray2)
+                foreach (GameObject current in GameObject.FindObjectsOfType<GameObject>())
                 {
                     if (current.name == "mdlJallatixMachinist")
                     {
-                        bool aim = true;
                         AimAnimator.enabled = false;
                         AimAnimator.enableAimWeight = false;
                     }

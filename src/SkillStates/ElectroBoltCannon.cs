@@ -115,8 +115,7 @@ namespace BelnoTra.SkillStates
             // hits zero. staging then runs from 8 with no charge (4 + 4/1) to 404 at full charge
             // (4 + 4/0.01). The gap between bolts is duration / staging, for example 0.5 / 8 =
             // 0.0625 s at attack speed 1.
-            float x = CAMORef.transform.localPosition.z;
-            float into = Mathf.Clamp(x, 0.01f, 1f);
+            float into = Mathf.Clamp(CAMORef.transform.localPosition.z, 0.01f, 1f);
             float stagingBase = 4;
             staging = stagingBase + (stagingBase / into);
         }

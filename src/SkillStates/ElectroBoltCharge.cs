@@ -15,7 +15,6 @@ namespace BelnoTra.SkillStates
     {
         private float baseDuration = 0.8f;
         private uint enterSoundID;
-        private float chargeduration2 = 0f;
         private float duration = 0.0f;
         private float chargeDuration = 1f;
         private bool released = false;
@@ -53,7 +52,6 @@ namespace BelnoTra.SkillStates
 
 
 
-            chargeduration2 = baseDuration / attackSpeedStat;
             Creator = new IndicatorHolder();
             ReadyRight = Creator.CreateReadyRight(component);
             ReadyLeft = Creator.CreateReadyLeft(component);
@@ -64,7 +62,7 @@ namespace BelnoTra.SkillStates
             base.Update();
             // Charge fraction taken from the state's age. For example, at attack speed 1 and age
             // 0.4 s it is 0.4 / 0.8 = 0.5. FixedUpdate uses the most recent value set here.
-            inout = Mathf.Clamp(base.age / chargeduration2, 0f, 1f);
+            inout = Mathf.Clamp(base.age / this.duration, 0f, 1f);
             base.characterBody.SetSpreadBloom(inout, true);
         }
 

@@ -99,8 +99,7 @@ namespace BelnoTra.SkillStates
         {
             muzzleString = FPoint;
             Transform modelTransform = component.FindChild(FPoint);
-            int childIndex = 0;
-            childIndex = component.FindChildIndex(FPoint);
+            int childIndex = component.FindChildIndex(FPoint);
             EffectManager.SimpleMuzzleFlash(EntityStates.Commando.CommandoWeapon.FirePistol2.muzzleEffectPrefab, base.gameObject, muzzleString, false);
             if (base.isAuthority)
             {

@@ -105,9 +105,7 @@ namespace BelnoTra.SkillStates
                     Vector3 deviation = new Vector3(0, 0, 0);
                     // Full charge gives the largest per-axis offset, but line 238 then scales it
                     // by (1 - chargePercent), which cancels it to zero.
-                    float deviatShalt = chargePercent;
-
-                    for (int vi = 0; vi < 3; vi++) if (rand.NextDouble() > 0.5) deviation[vi] = deviatShalt * deviationMultiplier; else deviation[vi] = deviatShalt * -deviationMultiplier;
+                    for (int vi = 0; vi < 3; vi++) if (rand.NextDouble() > 0.5) deviation[vi] = chargePercent * deviationMultiplier; else deviation[vi] = chargePercent * -deviationMultiplier;
                     // When the aim hit is no farther from the camera than the muzzle, direction5
                     // is built from the far end of the ray instead, so it does not point backward.
                     float distanceAim = Vector3.Distance(point, aimRay5.origin);

@@ -51,8 +51,6 @@ namespace BelnoTra.Modules.Survivors
 
         public override void InitializeHitboxes()
         {
-            ChildLocator childLocator = bodyPrefab.GetComponentInChildren<ChildLocator>();
-            GameObject model = childLocator.gameObject;
         }
 
         public override void InitializeSkills()
@@ -337,23 +335,21 @@ namespace BelnoTra.Modules.Survivors
             for (int i = 0; i < materials.Length; i++)
             {
                 // A null material keeps that slot's default material.
-                bool flag = materials[i] == null;
-                if (!flag)
+                if (materials[i] != null)
                 {
-                    int num = i;
-                    if (num != 0 && num != 1)
+                    if (i != 0 && i != 1)
                     {
-                        if (num == 2)
+                        if (i == 2)
                         {
                             array[CharacterBase.instance.mainRendererIndex].defaultMaterial = materials[i];
                         }
-                        else if (num == 3)
+                        else if (i == 3)
                         {
                             // With four or more materials, defaultRenderers needs at least 5
                             // entries; with five it needs at least 10.
                             array[4].defaultMaterial = materials[i];
                         }
-                        else if (num == 4)
+                        else if (i == 4)
                         {
                             array[9].defaultMaterial = materials[i];
                         }
@@ -383,11 +379,9 @@ namespace BelnoTra.Modules.Survivors
             var defaultRenderers_Main = characterModel.baseRendererInfos;
 
             ModelSkinController skinController = model.AddComponent<ModelSkinController>();
-            ChildLocator childLocator = model.GetComponent<ChildLocator>();
 
             SkinnedMeshRenderer mainRenderer = characterModel.mainSkinnedMeshRenderer;
 
-            CharacterModel.RendererInfo[] defaultRenderers = characterModel.baseRendererInfos;
 
 
 
@@ -396,7 +390,7 @@ namespace BelnoTra.Modules.Survivors
             // Uses the base renderer infos unchanged; only the meshes differ.
             SkinDef defaultSkin = Skins.CreateSkinDef("NorlaLio_JallatixMachinist_BODY_DEFAULT_SKIN_NAME",
                 Assets.mainAssetBundle.LoadAsset<Sprite>("texMainSkin"),
-                defaultRenderers,
+                defaultRenderers_Main,
                 mainRenderer,
                 model);
 
