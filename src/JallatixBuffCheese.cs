@@ -14,19 +14,19 @@ namespace BelnoTra
     {
         public void Start()
         {
-            RoR2.Projectile.ProjectileDamage PD = GetComponent<RoR2.Projectile.ProjectileDamage>();
-            RoR2.Projectile.ProjectileController pc = GetComponent<RoR2.Projectile.ProjectileController>();
-            GameObject PCO = pc.Networkowner;
+            RoR2.Projectile.ProjectileDamage projectileDamage = GetComponent<RoR2.Projectile.ProjectileDamage>();
+            RoR2.Projectile.ProjectileController projectileController = GetComponent<RoR2.Projectile.ProjectileController>();
+            GameObject owner = projectileController.Networkowner;
 
             if (NetworkServer.active)
             {
-                PCO.GetComponent<CharacterBody>().ClearTimedBuffs(Modules.Buffs.ScatterGunBuff);
+                owner.GetComponent<CharacterBody>().ClearTimedBuffs(Modules.Buffs.ScatterGunBuff);
                 // On the server, existing stacks are cleared first so the count resets. Then one
                 // 2-second stack, up to 10, is added per loop pass. For example, damage 3.4 runs i
                 // = 0 to 3, giving 4 stacks.
-                for (int i = 0; i < PD.damage; i++)
+                for (int i = 0; i < projectileDamage.damage; i++)
                 {
-                    PCO.GetComponent<CharacterBody>().AddTimedBuff(Modules.Buffs.ScatterGunBuff, 2, 10);
+                    owner.GetComponent<CharacterBody>().AddTimedBuff(Modules.Buffs.ScatterGunBuff, 2, 10);
                 }
 
             }

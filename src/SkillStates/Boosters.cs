@@ -358,11 +358,11 @@ namespace BelnoTra.SkillStates
     }
 
     /// <summary>
-    /// Reuses JallatixAOECharge and only changes the state that getes returns.
+    /// Reuses JallatixAOECharge and only changes the state that getNextState returns.
     /// </summary>
     internal class JallatixHurtAOECharge : JallatixAOECharge
     {
-        protected override EntityState getes()
+        protected override EntityState getNextState()
         {
             return new hurtAOE();
         }

@@ -46,7 +46,7 @@ namespace BelnoTra.SkillStates
         private bool hasFired = false;
         private int barrelCount = 0;
         private string FP = "FirePoint4";
-        private bool Noflamer = false;
+        private bool allFired = false;
         private float timer = 0;
         private float staging = 0;
         private string muzzleString;
@@ -115,9 +115,9 @@ namespace BelnoTra.SkillStates
             // hits zero. staging then runs from 8 with no charge (4 + 4/1) to 404 at full charge
             // (4 + 4/0.01). The gap between bolts is duration / staging, for example 0.5 / 8 =
             // 0.0625 s at attack speed 1.
-            float into = Mathf.Clamp(CAMORef.transform.localPosition.z, 0.01f, 1f);
+            float uncharged = Mathf.Clamp(CAMORef.transform.localPosition.z, 0.01f, 1f);
             float stagingBase = 4;
-            staging = stagingBase + (stagingBase / into);
+            staging = stagingBase + (stagingBase / uncharged);
         }
 
 
@@ -134,11 +134,11 @@ namespace BelnoTra.SkillStates
         public void ElectroBoltFire(string FPoint, ChildLocator component)
         {
             muzzleString = FPoint;
-            Transform modelChildLocator = component.FindChild(FPoint);
+            Transform firePoint = component.FindChild(FPoint);
             EffectManager.SimpleMuzzleFlash(EntityStates.Commando.CommandoWeapon.FirePistol2.muzzleEffectPrefab, base.gameObject, muzzleString, false);
             if (base.isAuthority)
             {
-                Vector3 rando2 = new Vector3(0, 0, 0);
+                Vector3 spreadVector = new Vector3(0, 0, 0);
                 // Spread comes from the same charge value as staging. Below 0.2, meaning more than
                 // 80 percent charged, bolts fly straight.
                 float spread = CAMORef.transform.localPosition.z;
@@ -157,12 +157,12 @@ namespace BelnoTra.SkillStates
                     if (rand.NextDouble() > 0.5)
                     {
 
-                        rando2[i] = spread;
+                        spreadVector[i] = spread;
                     }
                     else
                     {
 
-                        rando2[i] = (spread * -1);
+                        spreadVector[i] = (spread * -1);
                     }
                 }
 
@@ -171,7 +171,7 @@ namespace BelnoTra.SkillStates
                 // debug level and the state carries on.
                 try
                 {
-                    ProjectileManager.instance.FireProjectile(BelnoTra.Modules.Projectiles.boltPrefab, modelChildLocator.position, Util.QuaternionSafeLookRotation(aimRay.direction + (rando2 / 15f)), base.gameObject, damageCoefficient * this.damageStat, 0f, Util.CheckRoll(this.critStat, base.characterBody.master), DamageColorIndex.Default, null, -1f);
+                    ProjectileManager.instance.FireProjectile(BelnoTra.Modules.Projectiles.boltPrefab, firePoint.position, Util.QuaternionSafeLookRotation(aimRay.direction + (spreadVector / 15f)), base.gameObject, damageCoefficient * this.damageStat, 0f, Util.CheckRoll(this.critStat, base.characterBody.master), DamageColorIndex.Default, null, -1f);
                 }
                 catch (System.NullReferenceException e)
                 {
@@ -189,9 +189,9 @@ namespace BelnoTra.SkillStates
             muzzleString = "FirePoint1";
             StartAimMode(0.5f + duration, false);
             characterBody.outOfCombatStopwatch = 0f;
-            // Noflamer is set after the fourth bolt, after which the state only waits out its
+            // allFired is set after the fourth bolt, after which the state only waits out its
             // duration.
-            if (timer <= 0 && !Noflamer)
+            if (timer <= 0 && !allFired)
             {
                 switch (iteration)
                 {
@@ -216,7 +216,7 @@ namespace BelnoTra.SkillStates
                     case 3:
                         ElectroBoltFire("FirePoint3", component);
                         iteration++;
-                        Noflamer = true;
+                        allFired = true;
                         break;
 
                 }
@@ -234,7 +234,7 @@ namespace BelnoTra.SkillStates
             base.FixedUpdate();
             // The state leaves only after the fourth bolt has fired and the full duration has
             // passed.
-            if (this.fixedAge >= this.duration && base.isAuthority && Noflamer)
+            if (this.fixedAge >= this.duration && base.isAuthority && allFired)
             {
                 if(pressed == true)
                 {

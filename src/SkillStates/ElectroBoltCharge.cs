@@ -28,7 +28,7 @@ namespace BelnoTra.SkillStates
         private GameObject ReadyRight;
         IndicatorHolder Creator;
         private bool pinged = false;
-        private float inout;
+        private float chargeFraction;
 
         public override void OnEnter()
         {
@@ -62,8 +62,8 @@ namespace BelnoTra.SkillStates
             base.Update();
             // Charge fraction taken from the state's age. For example, at attack speed 1 and age
             // 0.4 s it is 0.4 / 0.8 = 0.5. FixedUpdate uses the most recent value set here.
-            inout = Mathf.Clamp(base.age / this.duration, 0f, 1f);
-            base.characterBody.SetSpreadBloom(inout, true);
+            chargeFraction = Mathf.Clamp(base.age / this.duration, 0f, 1f);
+            base.characterBody.SetSpreadBloom(chargeFraction, true);
         }
 
         public override void FixedUpdate()
@@ -73,9 +73,9 @@ namespace BelnoTra.SkillStates
 
             // Stored inverted, so a full charge leaves 0, which ElectroBoltCannon turns into no
             // spread and the shortest bolt gap.
-            Camo.z = (1f - inout);
+            Camo.z = (1f - chargeFraction);
 
-            if (inout >= 1f)
+            if (chargeFraction >= 1f)
             {
 
                 if (pinged == false)

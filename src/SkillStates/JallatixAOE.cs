@@ -77,7 +77,7 @@ namespace BelnoTra.SkillStates
             ChildLocator component = modelTransform.GetComponent<ChildLocator>();
             Transform CAMORef = component.FindChild("CAMORef");
             this.FP = "MissilePoint1";
-            Vector3 rando2 = CAMORef.localPosition;
+            Vector3 camoPosition = CAMORef.localPosition;
             
             // y acts as a toggle. With 0, the bomb fires from MissilePoint1 and y becomes 1; with
             // 1, it fires from MissilePoint2 and y becomes 0. Any other value fires from
@@ -86,17 +86,17 @@ namespace BelnoTra.SkillStates
             {
 
                 case (0f):
-                    rando2.y = 1f;
-                    CAMORef.localPosition = rando2;
+                    camoPosition.y = 1f;
+                    CAMORef.localPosition = camoPosition;
                     break;
                 case (1f):
                     this.FP = "MissilePoint2";
-                    rando2.y = 0;
-                    CAMORef.localPosition = rando2;
+                    camoPosition.y = 0;
+                    CAMORef.localPosition = camoPosition;
                     break;
             }
             muzzleString = this.FP;
-            Transform modelChildLocator = component.FindChild(this.FP);
+            Transform firePoint = component.FindChild(this.FP);
             EffectManager.SimpleMuzzleFlash(EntityStates.Commando.CommandoWeapon.FirePistol2.muzzleEffectPrefab, this.gameObject, muzzleString, false);
             if (base.isAuthority)
             {
@@ -117,7 +117,7 @@ namespace BelnoTra.SkillStates
                     {
                         // Default mode: damage is 0.5 × damageStat and force is 1500 × aoeMult,
                         // for example 9000 with aoeMult 6.
-                        ProjectileManager.instance.FireProjectile(BelnoTra.Modules.Projectiles.bombPrefab, modelChildLocator.position, Util.QuaternionSafeLookRotation(aimRay.direction), base.gameObject, damageCoefficient * this.damageStat, 1500 * aoeMult, Util.CheckRoll(this.critStat, base.characterBody.master), DamageColorIndex.Default, null, -1f);
+                        ProjectileManager.instance.FireProjectile(BelnoTra.Modules.Projectiles.bombPrefab, firePoint.position, Util.QuaternionSafeLookRotation(aimRay.direction), base.gameObject, damageCoefficient * this.damageStat, 1500 * aoeMult, Util.CheckRoll(this.critStat, base.characterBody.master), DamageColorIndex.Default, null, -1f);
 
                         
                     }
@@ -125,7 +125,7 @@ namespace BelnoTra.SkillStates
                     {
                         // Damage mode: damage is 3 × damageStat × aoeMult, with a flat force of
                         // 15.
-                        ProjectileManager.instance.FireProjectile(BelnoTra.Modules.Projectiles.bombPrefab, modelChildLocator.position, Util.QuaternionSafeLookRotation(aimRay.direction), base.gameObject, this.damage * this.damageStat * aoeMult, 15f, Util.CheckRoll(this.critStat, base.characterBody.master), DamageColorIndex.Default, null, -1f);
+                        ProjectileManager.instance.FireProjectile(BelnoTra.Modules.Projectiles.bombPrefab, firePoint.position, Util.QuaternionSafeLookRotation(aimRay.direction), base.gameObject, this.damage * this.damageStat * aoeMult, 15f, Util.CheckRoll(this.critStat, base.characterBody.master), DamageColorIndex.Default, null, -1f);
                         
                     }
                     

@@ -3,8 +3,8 @@
  * to 1 over one second and maps it onto a charge that tops out at maxcharge. Progress shows
  * through crosshair bloom, the GunCharge2 animator float and a charge sound. When full, it stops
  * the charge sound and plays the ready indicators once. On release, the authority writes the
- * charge into CAMORef's local x scale and moves to the state from getes, which JallatixAOE reads as
- * its area multiplier.
+ * charge into CAMORef's local x scale and moves to the state from getNextState, which JallatixAOE
+ * reads as its area multiplier.
  */
 using EntityStates;
 using RoR2;
@@ -26,18 +26,18 @@ namespace BelnoTra.SkillStates
         private Vector3 Camo;
         private string FP = "";
         private uint enterSoundID;
-        public EntityState es = new JallatixAOE();
+        public EntityState nextState = new JallatixAOE();
         private GameObject ReadyLeft;
         private GameObject ReadyRight;
         IndicatorHolder Creator;
-        private float inout;
+        private float chargeFraction;
         private float interpolate = 0f;
         private bool pinged = false;
 
         /// <summary>
         /// Override point for subclasses to choose which firing state follows the charge.
         /// </summary>
-        protected virtual EntityState getes()
+        protected virtual EntityState getNextState()
         {
             return new JallatixAOE();
         }
@@ -61,7 +61,7 @@ namespace BelnoTra.SkillStates
             // = 2 gives 4.
             this.maxcharge *= Mathf.Clamp(attackSpeedStat * (attackSpeedStat / 2), 0, 400);
 
-            es = getes();
+            nextState = getNextState();
             enterSoundID = Util.PlayAttackSpeedSound(EntityStates.TitanMonster.ChargeMegaLaser.chargeAttackSoundString, this.gameObject, attackSpeedStat);
             modelTransform.GetComponent<Modules.ChargeSoundManager>().ChargeSound = enterSoundID;
             Creator = new IndicatorHolder();
@@ -111,7 +111,7 @@ namespace BelnoTra.SkillStates
                 if (this.released)
                 {
                     this.CAMORef.localScale = this.Camo;
-                    this.outer.SetNextState(this.es);
+                    this.outer.SetNextState(this.nextState);
                     
 
                 }

@@ -49,11 +49,11 @@ namespace BelnoTra.SkillStates
             direction = GetDirection();
             direction.y = 0f;
             direction = direction.normalized * 7f;
-            int number = this.activatorSkillSlot.maxStock - this.activatorSkillSlot.baseSkill.baseMaxStock;
+            int additionalStock = this.activatorSkillSlot.maxStock - this.activatorSkillSlot.baseSkill.baseMaxStock;
             AfterBurnerCount = 1; 
             // AfterBurnerCount follows the same rule as the boost charge: base 1 plus one per two
             // extra stocks.
-            AfterBurnerCount += number / 2;
+            AfterBurnerCount += additionalStock / 2;
         }
         private int AfterBurnerCount = 0;
         private bool presstest = false;

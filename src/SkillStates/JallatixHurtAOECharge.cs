@@ -10,7 +10,7 @@ namespace BelnoTra.SkillStates
         /// <summary>
         /// This override supplies hurtAOE as the state used by the base charge logic.
         /// </summary>
-        protected override EntityState getes()
+        protected override EntityState getNextState()
         {
             return new hurtAOE();
         }

@@ -81,24 +81,23 @@ namespace BelnoTra.SkillStates
             animator.SetFloat("GunCharge", 0f);
             base.OnExit();
         }
-        public void spawnLaser(string FPoint, ChildLocator component, Vector3 vector, Vector3 V, Vector3 StartVector, GameObject LaserCopy1)
+        public void spawnLaser(string FPoint, ChildLocator component, Vector3 vector, Vector3 V, Vector3 StartVector, GameObject laser)
         {
-            Transform modelTransform = component.FindChild(FPoint);
-            LaserCopy1.transform.position = StartVector;
+            laser.transform.position = StartVector;
             float Z = V.z;
-            ParticleSystem.MainModule particles = LaserCopy1.GetComponent<ParticleSystem>().main;
+            ParticleSystem.MainModule particles = laser.GetComponent<ParticleSystem>().main;
             // The particle start speed scales with the beam length carried in V.z, while the
             // object's z scale stays 1.
             particles.startSpeed = 25f * Z;
             V.z = 1;
-            LaserCopy1.transform.localScale = V;
-            LaserCopy1.transform.LookAt(vector);
-            EffectManager.SimpleEffect(LaserCopy1, LaserCopy1.transform.position, LaserCopy1.transform.rotation, true);
+            laser.transform.localScale = V;
+            laser.transform.LookAt(vector);
+            EffectManager.SimpleEffect(laser, laser.transform.position, laser.transform.rotation, true);
         }
         public void ElectroBoltFire(string FPoint, ChildLocator component, int modifier)
         {
             muzzleString = FPoint;
-            Transform modelTransform = component.FindChild(FPoint);
+            Transform firePoint = component.FindChild(FPoint);
             int childIndex = component.FindChildIndex(FPoint);
             EffectManager.SimpleMuzzleFlash(EntityStates.Commando.CommandoWeapon.FirePistol2.muzzleEffectPrefab, base.gameObject, muzzleString, false);
             if (base.isAuthority)
@@ -114,8 +113,8 @@ namespace BelnoTra.SkillStates
                 // Only a modifier of 0 picks tracer and impact effects. Setting it to 1 affects
                 // nothing after this point.
                 modifier = 1;
-                Vector3 point = modelTransform.position + ray.direction * range;
-                ray.origin = modelTransform.position;
+                Vector3 point = firePoint.position + ray.direction * range;
+                ray.origin = firePoint.position;
                 if (Physics.Raycast(ray, out RaycastHit raycastHit, range, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
                 {
                     point = raycastHit.point;
@@ -153,13 +152,13 @@ namespace BelnoTra.SkillStates
                         EffectData effectData = new EffectData
                         {
                             origin = point,
-                            start = modelTransform.position + ray.direction * ray.direction.magnitude * 20f
+                            start = firePoint.position + ray.direction * ray.direction.magnitude * 20f
                         };
                         effectData.SetChildLocatorTransformReference(base.gameObject, childIndex);
                         // The z value is the beam length in tenths of a unit. It is turned into
                         // particle speed in spawnLaser.
-                        Vector3 vect = new Vector3(1, 1, Vector3.Distance(modelTransform.position, point) / 10);
-                        spawnLaser(FPoint, component, point, vect, modelTransform.position, BelnoTra.Modules.Assets.OverchargeShot2);
+                        Vector3 vect = new Vector3(1, 1, Vector3.Distance(firePoint.position, point) / 10);
+                        spawnLaser(FPoint, component, point, vect, firePoint.position, BelnoTra.Modules.Assets.OverchargeShot2);
                         EffectManager.SpawnEffect(EntityStates.GolemMonster.FireLaser.hitEffectPrefab, effectData, true);
                     }
                 }

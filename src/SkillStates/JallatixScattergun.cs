@@ -34,7 +34,7 @@ namespace BelnoTra.SkillStates
         private GameObject muzzleFlash;
         private GameObject impactFlash;
         private string FPoint;
-        private JallatixDataScript MD;
+        private JallatixDataScript dataScript;
         private Transform muzzleTransform;
         private Transform muzzleVfxTransform;
         private bool hasDashed = false;
@@ -45,8 +45,8 @@ namespace BelnoTra.SkillStates
         /// </summary>
         public void FireGun()
         {
-            MD.Barrel++;
-            int i = MD.Barrel % 4;
+            dataScript.Barrel++;
+            int i = dataScript.Barrel % 4;
 
             switch (i)
             {
@@ -64,11 +64,11 @@ namespace BelnoTra.SkillStates
                     break;
             }
 
-            Transform modelTransform1 = component.FindChild(FPoint);
+            Transform firePoint = component.FindChild(FPoint);
 
-            Util.PlaySound(EntityStates.ClayBruiser.Weapon.MinigunFire.fireSound, modelTransform1.gameObject);
+            Util.PlaySound(EntityStates.ClayBruiser.Weapon.MinigunFire.fireSound, firePoint.gameObject);
             EffectManager.SimpleMuzzleFlash(EntityStates.Wisp1Monster.FireEmbers.effectPrefab, this.gameObject, FPoint, true);
-            this.muzzleTransform = modelTransform1;
+            this.muzzleTransform = firePoint;
 
             if (base.isAuthority)
             {
@@ -79,16 +79,16 @@ namespace BelnoTra.SkillStates
                 vector += aimRay.direction;
                 // This offsets the unit aim by up to 0.015 per axis before normalizing, about 1.2
                 // degrees at most. minSpread and maxSpread are 0, so this is the only spread.
-                float num = 0.015f;
-                Vector3 vector2 = new Vector3(UnityEngine.Random.Range(-num, num),UnityEngine.Random.Range(-num, num),UnityEngine.Random.Range(-num, num));
-                vector += vector2;
+                float maxOffset = 0.015f;
+                Vector3 offset = new Vector3(UnityEngine.Random.Range(-maxOffset, maxOffset),UnityEngine.Random.Range(-maxOffset, maxOffset),UnityEngine.Random.Range(-maxOffset, maxOffset));
+                vector += offset;
                 vector -= origin;
                 vector = vector.normalized;
                 new BulletAttack
                 {
                     bulletCount = 1U,
                     aimVector = vector,
-                    origin = modelTransform1.position,
+                    origin = firePoint.position,
                     damage = DamageCoef * damageStat,
                     damageColorIndex = DamageColorIndex.Default,
                     damageType = DamageType.Generic,
@@ -155,16 +155,16 @@ namespace BelnoTra.SkillStates
             float MinimumAnimationSpeed = 2 * this.attackSpeedStat;
             float MaxAnimationSpeed = 4 * this.attackSpeedStat;
 
-            MD = base.GetComponent<JallatixDataScript>();
+            dataScript = base.GetComponent<JallatixDataScript>();
             
             // Buffcount is read before the increment and is never below 1; BulletCount stops at
             // 10.
-            Buffcount = Mathf.Clamp(MD.BulletCount, 1, MD.BulletCount);
-            if (MD.BulletCount < 10)
-                MD.BulletCount++;
+            Buffcount = Mathf.Clamp(dataScript.BulletCount, 1, dataScript.BulletCount);
+            if (dataScript.BulletCount < 10)
+                dataScript.BulletCount++;
 
-            MD.pause = true;
-            AddBuff(MD.BulletCount);
+            dataScript.pause = true;
+            AddBuff(dataScript.BulletCount);
 
             // Both times shrink with stacks and attack speed. At attack speed 1, one stack divides
             // by 2.2 (0.18 s, windup 0.045 s) and ten stacks divide by 4 (0.1 s, windup 0.025 s).

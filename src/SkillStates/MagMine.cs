@@ -65,15 +65,15 @@ namespace BelnoTra.SkillStates
 
                     Ray aimRay = base.GetAimRay();
                     Log.Debug("FindingChild");
-                    Transform modelChildLocator = locator.FindChild("MissilePoint1");
+                    Transform firePoint = locator.FindChild("MissilePoint1");
                     if(MD.MineCount == 1)
                     {
-                        modelChildLocator = locator.FindChild("MissilePoint2");
+                        firePoint = locator.FindChild("MissilePoint2");
                     }
                     try
                     {
                         // Mine damage is a flat 10 times damageStat, with no force.
-                        ProjectileManager.instance.FireProjectile(BelnoTra.Modules.Projectiles.MarkerProj, modelChildLocator.position, Util.QuaternionSafeLookRotation(aimRay.direction), base.gameObject, 10f * this.damageStat, 0f, Util.CheckRoll(this.critStat, base.characterBody.master), DamageColorIndex.Default, null, -1f);
+                        ProjectileManager.instance.FireProjectile(BelnoTra.Modules.Projectiles.MarkerProj, firePoint.position, Util.QuaternionSafeLookRotation(aimRay.direction), base.gameObject, 10f * this.damageStat, 0f, Util.CheckRoll(this.critStat, base.characterBody.master), DamageColorIndex.Default, null, -1f);
                     }
                     catch (NullReferenceException e)
                     {

@@ -92,13 +92,13 @@ namespace BelnoTra.SkillStates
                 EffectManager.SimpleEffect(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation, true);
                 if (base.isAuthority)
                 {
-                    Ray aimRay5 = base.GetAimRay();
-                    Vector3 vector = aimRay5.origin + aimRay5.direction * Shoot.range;
+                    Ray aimRay = base.GetAimRay();
+                    Vector3 vector = aimRay.origin + aimRay.direction * Shoot.range;
                     Vector3 point = vector;
-                    RaycastHit raycastHit2;
-                    if (Physics.Raycast(aimRay5, out raycastHit2, Shoot.range, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
+                    RaycastHit raycastHit;
+                    if (Physics.Raycast(aimRay, out raycastHit, Shoot.range, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
                     {
-                        point = raycastHit2.point;
+                        point = raycastHit.point;
                     }
 
 
@@ -106,26 +106,26 @@ namespace BelnoTra.SkillStates
                     // Full charge gives the largest per-axis offset, but line 238 then scales it
                     // by (1 - chargePercent), which cancels it to zero.
                     for (int vi = 0; vi < 3; vi++) if (rand.NextDouble() > 0.5) deviation[vi] = chargePercent * deviationMultiplier; else deviation[vi] = chargePercent * -deviationMultiplier;
-                    // When the aim hit is no farther from the camera than the muzzle, direction5
+                    // When the aim hit is no farther from the camera than the muzzle, direction
                     // is built from the far end of the ray instead, so it does not point backward.
-                    float distanceAim = Vector3.Distance(point, aimRay5.origin);
-                    float eDistance = Vector3.Distance(muzzle.position, aimRay5.origin);
+                    float distanceAim = Vector3.Distance(point, aimRay.origin);
+                    float eDistance = Vector3.Distance(muzzle.position, aimRay.origin);
                     deviation *= Vector3.Distance(muzzle.transform.position, point) * (1 - chargePercent);
 
-                    Vector3 direction5 = (muzzle.position - (point + deviation)) / Shoot.range;
+                    Vector3 direction = (muzzle.position - (point + deviation)) / Shoot.range;
                     if (distanceAim <= eDistance)
                     {
-                        direction5 = (aimRay5.origin - (vector + deviation)) / Shoot.range;
+                        direction = (aimRay.origin - (vector + deviation)) / Shoot.range;
                     }
-                    aimRay5 = this.GetAimRay();
-                    Vector3 origin7 = aimRay5.origin;
-                    Vector3 normalized = origin7;
-                    normalized += aimRay5.direction;
+                    aimRay = this.GetAimRay();
+                    Vector3 origin = aimRay.origin;
+                    Vector3 normalized = origin;
+                    normalized += aimRay.direction;
                     // Random cone half-width of 0.05 at zero charge that shrinks to 0 at full
                     // charge, so a full charge fires straight along the aim ray.
                     float deviationMax = 0.05f * (1 - chargePercent);
                     normalized += new Vector3(UnityEngine.Random.Range(-deviationMax, deviationMax), UnityEngine.Random.Range(-deviationMax, deviationMax), UnityEngine.Random.Range(-deviationMax, deviationMax));
-                    normalized -= origin7;
+                    normalized -= origin;
                     normalized = normalized.normalized;
 
                     BulletAttack bulletAttack = new BulletAttack
