@@ -138,7 +138,7 @@ namespace BelnoTra.SkillStates
             EffectManager.SimpleMuzzleFlash(EntityStates.Commando.CommandoWeapon.FirePistol2.muzzleEffectPrefab, base.gameObject, muzzleString, false);
             if (base.isAuthority)
             {
-                Vector3 spreadVector = new Vector3(0, 0, 0);
+                Vector3 spreadVector = Vector3.zero;
                 // Spread comes from the same charge value as staging. Below 0.2, meaning more than
                 // 80 percent charged, bolts fly straight.
                 float spread = CAMORef.transform.localPosition.z;
@@ -162,7 +162,7 @@ namespace BelnoTra.SkillStates
                     else
                     {
 
-                        spreadVector[i] = (spread * -1);
+                        spreadVector[i] = -spread;
                     }
                 }
 

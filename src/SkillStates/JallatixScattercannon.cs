@@ -56,9 +56,9 @@ namespace BelnoTra.SkillStates
             fireTime = baseDuration * Mathf.Clamp(Camo.y + .1f, 0f, 10f);
             animator.SetFloat("GunCharge", .9f);
             component.FindChild("OverChargeParticle1").gameObject.transform.localScale = Vector3.zero;
-            component.FindChild("OverChargeParticle2").gameObject.transform.localScale = new Vector3(0, 0, 0);
-            component.FindChild("OverchargeParticle3").gameObject.transform.localScale = new Vector3(0, 0, 0);
-            component.FindChild("OverChargeParticle4").gameObject.transform.localScale = new Vector3(0, 0, 0);
+            component.FindChild("OverChargeParticle2").gameObject.transform.localScale = Vector3.zero;
+            component.FindChild("OverchargeParticle3").gameObject.transform.localScale = Vector3.zero;
+            component.FindChild("OverChargeParticle4").gameObject.transform.localScale = Vector3.zero;
             timeAtStart = Time.timeSinceLevelLoad;
             // A sweet-spot shot carries more than the full charge (2 x attack speed). It is flagged
             // here and its multiplier is brought back to the full charge, so the extra damage

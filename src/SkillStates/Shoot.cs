@@ -102,8 +102,8 @@ namespace BelnoTra.SkillStates
                     }
 
 
-                    Vector3 deviation = new Vector3(0, 0, 0);
-                    // Full charge gives the largest per-axis offset, but line 238 then scales it
+                    Vector3 deviation = Vector3.zero;
+                    // Full charge gives the largest per-axis offset, but "deviation *=" below scales it
                     // by (1 - chargePercent), which cancels it to zero.
                     for (int vi = 0; vi < 3; vi++) if (rand.NextDouble() > 0.5) deviation[vi] = chargePercent * deviationMultiplier; else deviation[vi] = chargePercent * -deviationMultiplier;
                     // When the aim hit is no farther from the camera than the muzzle, direction
